@@ -18,8 +18,8 @@ namespace KNmFaLiqBD
 
         #region Variables Locales
         /// <summary>
-        /// Replaced on each Set_Appserver call. The channel from earlier is dropped and never
-        /// closed here, and Dispose only closes the current one.
+        /// Replaced on each Set_Appserver call, which aborts the channel from earlier first.
+        /// Dispose closes the current one.
         /// </summary>
         IKNmFaLiqWCF com;
         /// <summary>
@@ -320,6 +320,9 @@ namespace KNmFaLiqBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            // The earlier channel is often faulted, so it is aborted rather than closed.
+            if (com != null)
+                ((System.ServiceModel.IClientChannel)com).Abort();
                         
             // The service endpoint is built from valueA and valueB by ServiceWrapper.
             com = new ServiceWrapper<KNmFaLiqBD.ServiceReference.IKNmFaLiqWCF>(valueA, valueB).Channel;

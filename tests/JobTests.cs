@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.ServiceModel;
 using Xunit;
 
 namespace KNmFaLiqBD.Tests
@@ -111,8 +113,12 @@ namespace KNmFaLiqBD.Tests
         }
 
         [Fact]
-        public void DisposeClosesTheChannel()
+        public void SetAppserverAndDisposeCloseTheChannel()
         {
+            var earlier = (ICommunicationObject)typeof(KNmFaLiq).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client);
+            client.Set_Appserver("localhost", server.Port.ToString());
+            Assert.Equal(CommunicationState.Closed, earlier.State);
+
             client.Dispose();
             var e = Assert.Throws<COMException>(() => client.BuscarFechaServidor());
             Assert.Contains("ObjectDisposedException", e.Message);
