@@ -11,8 +11,8 @@ namespace KNmFaLiqBD
     [Guid("F7E1254E-8AC4-4731-BEB8-5A5443056529")]
     public interface IServiceFacade
     {
-        void Set_Appserver([MarshalAs(UnmanagedType.BStr)]string valueA,
-            [MarshalAs(UnmanagedType.BStr)]string valueB);
+        void Set_Appserver([MarshalAs(UnmanagedType.BStr)]string host,
+            [MarshalAs(UnmanagedType.BStr)]string port);
 
         int ProgramLogin(Object p_data_in, out object p_data_out,
                         out String p_txtError);

@@ -35,8 +35,8 @@ namespace KNmFaLiqBD
         /// <summary>
         /// The last Set_Appserver arguments, used to rebuild the channel on reconnect.
         /// </summary>
-        String g_valueA;
-        String g_valueB;        
+        String g_host;
+        String g_port;        
         #endregion
 
         #region AppServer Methods
@@ -303,7 +303,7 @@ namespace KNmFaLiqBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
                        
             // Login return code 1 is treated as failure and aborts the retry with the server's
             // error text. Because ProgramLogin reports a communication failure or timeout as 0,
@@ -316,16 +316,16 @@ namespace KNmFaLiqBD
 
         #region Funciones de Conexion a AppServer
         public void Set_Appserver(
-                  [MarshalAs(UnmanagedType.BStr)]string valueA, [MarshalAs(UnmanagedType.BStr)]string valueB)
+                  [MarshalAs(UnmanagedType.BStr)]string host, [MarshalAs(UnmanagedType.BStr)]string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             // The earlier channel is often faulted, so it is aborted rather than closed.
             if (com != null)
                 ((System.ServiceModel.IClientChannel)com).Abort();
                         
-            // The service endpoint is built from valueA and valueB by ServiceWrapper.
-            com = new ServiceWrapper<KNmFaLiqBD.ServiceReference.IKNmFaLiqWCF>(valueA, valueB).Channel;
+            // The service endpoint is built from host and port by ServiceWrapper.
+            com = new ServiceWrapper<KNmFaLiqBD.ServiceReference.IKNmFaLiqWCF>(host, port).Channel;
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)
