@@ -59,11 +59,11 @@ namespace KNmFaLiqBD
                     return objReturn;
                 
             }
-            catch (System.ServiceModel.FaultException e)
+            catch (FaultException e)
             {
                 throw new COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException)
+            catch (CommunicationException)
             {
                 // The retry sends the same Delta again. If the first attempt was applied before
                 // the connection dropped, the server may receive it twice.
@@ -101,9 +101,7 @@ namespace KNmFaLiqBD
             if (CommandText == null) CommandText = "";
             if (Params is DBNull) Params = "";
             object[] paramx;
-            // Params cannot be DBNull here any more. The second test is redundant, and only the
-            // array test decides.
-            if ((Params is Object[]) && (!(Params is DBNull)))
+            if (Params is Object[])
                 paramx = (Object[])Params;
             else
             {
@@ -322,10 +320,10 @@ namespace KNmFaLiqBD
             g_port = port;
             // The earlier channel is often faulted, so it is aborted rather than closed.
             if (com != null)
-                ((System.ServiceModel.IClientChannel)com).Abort();
+                ((IClientChannel)com).Abort();
                         
             // The service endpoint is built from host and port by ServiceWrapper.
-            com = new ServiceWrapper<KNmFaLiqBD.ServiceReference.IKNmFaLiqWCF>(host, port).Channel;
+            com = new ServiceWrapper<IKNmFaLiqWCF>(host, port).Channel;
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)
@@ -340,13 +338,13 @@ namespace KNmFaLiqBD
         {
             if (com != null)
             {
-                if (((System.ServiceModel.IClientChannel)com).State == System.ServiceModel.CommunicationState.Faulted)
+                if (((IClientChannel)com).State == CommunicationState.Faulted)
                 {
-                    ((System.ServiceModel.IClientChannel)com).Abort();
+                    ((IClientChannel)com).Abort();
                 }
                 else
                 {
-                    ((System.ServiceModel.IClientChannel)com).Close();
+                    ((IClientChannel)com).Close();
                 }
             }
         }
@@ -361,9 +359,8 @@ namespace KNmFaLiqBD
             try
             {
                 g_data_in = p_data_in;
-                Object[] datain = (Object[])p_data_in;
                 Object[] dataout;
-                int iRetorno = com.ProgramLogin(datain, out dataout, out p_txtError);
+                int iRetorno = com.ProgramLogin((Object[])p_data_in, out dataout, out p_txtError);
                 p_data_out = dataout;
                 return iRetorno;
             }
@@ -482,9 +479,8 @@ namespace KNmFaLiqBD
         {
             try
             {
-                Object[] dataarrpro = (Object[])pArrPrograma;
                 Object[] dataout;
-                com.BuscarPathProgramaArreglo(dataarrpro, pStParams, pStTipUsua, pStCodUsua, out dataout);                
+                com.BuscarPathProgramaArreglo((Object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out dataout);                
                 pDataOUT = dataout;
             }
             catch (FaultException e)
@@ -510,9 +506,7 @@ namespace KNmFaLiqBD
         {
             try
             {
-                Object[] datain = (Object[])pDataIN;
-                int iRetorno = com.GenerarRMT(datain);
-                return iRetorno;
+                return com.GenerarRMT((Object[])pDataIN);
             }
             catch (FaultException e)
             {
@@ -536,8 +530,7 @@ namespace KNmFaLiqBD
         {
             try
             {
-                Object[] datain = (Object[])pDataIN;
-                com.AsignaEmpresa(datain);
+                com.AsignaEmpresa((Object[])pDataIN);
          
             }
             catch (FaultException e)
