@@ -5,8 +5,8 @@ using Xunit;
 namespace KNmFaLiqBD.Tests
 {
     /// <summary>
-    /// The rules under every job: server faults become COMExceptions, and a broken connection is
-    /// retried once after a reconnect and a new login where the job says so. Under Mono only the
+    /// The rules under every member: server faults become COMExceptions, and a broken connection is
+    /// retried once after a reconnect and a new login where the member says so. Under Mono only the
     /// first call after a server restart sees the broken connection, so each restart is followed
     /// by the call under test.
     /// </summary>

@@ -6,8 +6,8 @@ using Xunit;
 
 namespace KNmFaLiqBD.Tests
 {
-    /// <summary>One test a job of KNmFaLiq, each against the stand-in server hosted in-process.</summary>
-    public class JobTests : IDisposable
+    /// <summary>The members of KNmFaLiq, each tested against the stand-in server hosted in-process.</summary>
+    public class MemberTests : IDisposable
     {
         readonly LoggedInClient server = new LoggedInClient();
         readonly KNmFaLiq client;
@@ -16,7 +16,7 @@ namespace KNmFaLiqBD.Tests
         object dataOut;
         string error;
 
-        public JobTests()
+        public MemberTests()
         {
             client = server.Client;
             appServer = client;
